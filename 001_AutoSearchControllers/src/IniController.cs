@@ -68,7 +68,7 @@ namespace AutoSearch.Controllers
                                 model = new AutoModel { Name = a_modelStr, Mark = mark };
                                 models.Create(model);
                             }
-                            var transm = transStr.ToLower() == "акпп" ? TransmissionType.Automate : TransmissionType.Mechanic;
+                            var transm = transStr.ToLower() == "акпп" ? TransmissionType.Auto : TransmissionType.Mechanical;
                             var details = new AutoItemDetails{ Color=exploit, OwherTel=tel, Text=text};
                             foreach(var i in imgs)
                                 details.Images.Add(new AutoImage { Src = i });

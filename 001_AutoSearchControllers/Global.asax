@@ -1,0 +1,1 @@
+<%@ Application Inherits="AutoSearch.MvcApplication" Language="C#" %>

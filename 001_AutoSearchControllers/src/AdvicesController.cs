@@ -48,6 +48,7 @@ namespace AutoSearch.Controllers
         [HttpPost]
         public ActionResult Create(AdviceViewModel m, IEnumerable<System.Web.HttpPostedFileBase> imgs)
         {
+            ViewBag.trnsLst = new SelectList(Enum.GetValues(typeof(TransmissionType)));
             if (!ModelState.IsValid)
                 return View(m);
 
@@ -78,7 +79,7 @@ namespace AutoSearch.Controllers
             adv.Img = srcs.Length > 0 ? new AutoImage { Src = srcs.ElementAt(0) } : null;
 
             advices.Create(adv);
-            return RedirectToAction("details", new { ID = adv.ID });
+            return RedirectToAction("Details", new { ID = adv.ID });
         }
 
 

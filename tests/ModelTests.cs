@@ -18,9 +18,9 @@ namespace AutoSearch.Tests
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AutoSearchTests.db"));
         }
 
-        static AutoModel NewModel(string mark = null)
+        static AutoModel NewModel()
         {
-            AutoMark mrk = new BaseRepositoryEF<AutoMark>().Create(new AutoMark { Name = mark ?? Guid.NewGuid().ToString() });
+            AutoMark mrk = new BaseRepositoryEF<AutoMark>().Create(new AutoMark { Name = Guid.NewGuid().ToString() });
             return new AutoModelRepository().Create(new AutoModel { Name = Guid.NewGuid().ToString(), Mark = mrk });
         }
 

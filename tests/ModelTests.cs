@@ -54,6 +54,12 @@ namespace AutoSearch.Tests
             Assert.Equal(new[] { "a.jpg", "b.jpg" }, res.Details.Images.Select(x => x.Src).OrderBy(x => x));
             Assert.Equal(1, new BaseRepositoryEF<AutoMark>().GetByID(mdl.Mark.ID).AdviceCount);
             Assert.Equal(1, new BaseRepositoryEF<AutoMark>().Query.Count(x => x.Name == mdl.Mark.Name));
+
+            BaseRepositoryEF<AutoMark> marks = new BaseRepositoryEF<AutoMark>();
+            AutoMark mrk = marks.GetByID(mdl.Mark.ID);
+            mrk.Name = "renamed" + mrk.ID;
+            marks.Update(mrk);
+            Assert.Equal(mrk.Name, new BaseRepositoryEF<AutoMark>().GetByID(mrk.ID).Name);
         }
 
         [Fact]

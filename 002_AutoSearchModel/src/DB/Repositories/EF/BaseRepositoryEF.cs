@@ -45,9 +45,8 @@ namespace AutoSearchModel.DB.Repositories.EF {
 
         public virtual void Update(T entity)
         {
-            // Only marks the entity as modified; nothing is written until SaveChanges is called on
-            // this context.
             db.Entry<T>(entity).State = System.Data.Entity.EntityState.Modified;
+            db.SaveChanges();
         }
 
         public virtual void Delete(T entity)

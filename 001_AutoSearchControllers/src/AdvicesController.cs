@@ -59,7 +59,7 @@ namespace AutoSearch.Controllers
                 marks.Create(mrk);
             }
 
-            AutoModel mdl = models.Query.FirstOrDefault(x => x.Name.ToLower() == m.Model.ToLower());
+            AutoModel mdl = models.Query.FirstOrDefault(x => x.Name.ToLower() == m.Model.ToLower() && x.Mark.ID == mrk.ID);
             if (mdl == null)
             {
                 mdl = new AutoModel { Name = m.Model, Mark = mrk };

@@ -106,12 +106,14 @@ namespace AutoSearch.Tests
         {
             string auto = Unique("мк"), manual = Unique("mk"), broken = Unique("bad");
             string text = "n;mark;model;body;year;color;mileage;gear;price;imgs;text;tel\n"
-                + "1;" + auto + ";Гранта;Седан;2018;белый;45000 км;АКПП;400000;http://x/1.jpg,http://x/2.jpg;текст;111\n"
-                + "2;" + manual + ";Калина;Хетчбэк;2012;синий;90000км;МКПП;200000;http://x/3.jpg;текст;222\n"
+                + "1;" + auto + ";Гранта;Седан;2018;белый;45 000 км;АКПП;400000;http://x/1.jpg,http://x/2.jpg;текст;111\n"
+                + "2;" + manual + ";Калина;Хетчбэк;2012;синий;90000км;МКПП;200000;;;222\n"
                 + "3;" + broken + ";Калина;Хетчбэк;год;синий;1;АКПП;1;a;b;c\n";
             MultipartFormDataContent form = new MultipartFormDataContent();
             form.Add(new ByteArrayContent(Encoding.GetEncoding(1251).GetBytes(text)), "fl", "ads.csv");
-            Assert.Contains("Успешно", http.PostAsync("/Ini/Upload", form).Result.Content.ReadAsStringAsync().Result);
+            string page = http.PostAsync("/Ini/Upload", form).Result.Content.ReadAsStringAsync().Result;
+            Assert.Contains("Успешно", page);
+            Assert.Contains("ошибки при загрузке...", page);
 
             string sql = "SELECT o.Name || ' ' || Year || ' ' || Price || ' ' || Exploitation || ' ' || Transmission FROM AutoItemAdvices a "
                 + "JOIN AutoMarks m ON m.ID = a.Mark_ID JOIN AutoModels o ON o.ID = a.Model_ID WHERE m.Name = @n";

@@ -43,13 +43,13 @@ namespace AutoSearch.Controllers
                     {
                         try
                         {
-                            var str = sr.ReadLine().Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                            var str = sr.ReadLine().Split(";".ToCharArray());
                             string markStr = str[1];
                             string a_modelStr = str[2];
                             string corpusStr = str[3];
                             int year = int.Parse(str[4]);
                             string exploit = str[5];
-                            string golovs = System.Text.RegularExpressions.Regex.Match(str[6], @"[\d]+").Value;
+                            string golovs = System.Text.RegularExpressions.Regex.Replace(str[6], @"\D", "");
                             string transStr = str[7];
                             double price = double.Parse(str[8]);
                             string[] imgs = str[9].Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
@@ -62,7 +62,7 @@ namespace AutoSearch.Controllers
                                 mark = new AutoMark { Name = markStr };
                                 marks.Create(mark);
                             }
-                            var model = models.Query.FirstOrDefault(x => x.Name.ToLower() == a_modelStr.ToLower());
+                            var model = models.Query.FirstOrDefault(x => x.Name.ToLower() == a_modelStr.ToLower() && x.Mark.ID == mark.ID);
                             if (model == null)
                             {
                                 model = new AutoModel { Name = a_modelStr, Mark = mark };
@@ -79,9 +79,10 @@ namespace AutoSearch.Controllers
                             if (list.Count >= buffer){
                                 advices.AddRange(list);
                                 list.Clear();
+                                ViewBag.Success = "Успешно ";
                             }
                         }
-                        catch (Exception) { }
+                        catch (Exception) { ViewBag.Error = "ошибки при загрузке..."; }
                     }
                 }
             }

@@ -3,10 +3,10 @@
 # bash site.sh stop: stops it; bash site.sh test: builds, starts, runs the tests, stops.
 set -e
 cd "$(dirname "$0")"
-site=$PWD/001_AutoSearchControllers run=$PWD/.run port=${PORT:-8080}
+site=$PWD/AutoSearch run=$PWD/.run port=${PORT:-8080}
 case "$1" in
 start)
-    dotnet build 001_AutoSearchControllers
+    dotnet build AutoSearch
     mkdir -p "$run/tmp" "$site/App_Data"
     sed "s#RUN#$run#g; s#SITE#$site#g; s#8080#$port#" nginx.conf > "$run/nginx.conf"
     rm -f "$run/fcgi.sock"

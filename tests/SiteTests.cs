@@ -37,7 +37,7 @@ namespace AutoSearch.Tests
         /// </summary>
         static object Scalar(string sql, string name)
         {
-            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../001_AutoSearchControllers/App_Data/AutoSearch.db")))
+            using (SqliteConnection c = new SqliteConnection("Data Source=" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../AutoSearch/App_Data/AutoSearch.db")))
             {
                 c.Open();
                 SqliteCommand cmd = new SqliteCommand(sql, c);

@@ -72,8 +72,8 @@ namespace AutoSearch.Controllers
 
             AutoItemAdvice adv = new AutoItemAdvice(mrk, mdl, trns, m.Year, m.Price, m.Exploitation, dtl);
 
-            string d = Request.Url.Host + ":" + Request.Url.Port;
-            string[] srcs = FileSystemHelper.SaveImages(imgs, m.OwherTel + DateTime.Now.ToBinary().ToString(), d).ToArray();
+            string domain = Request.Url.Host + ":" + Request.Url.Port;
+            string[] srcs = FileSystemHelper.SaveImages(imgs, m.OwherTel + DateTime.Now.ToBinary().ToString(), domain).ToArray();
             foreach (var i in srcs)
                 adv.Details.Images.Add(new AutoImage { Src = i });
             adv.Img = srcs.Length > 0 ? new AutoImage { Src = srcs.ElementAt(0) } : null;

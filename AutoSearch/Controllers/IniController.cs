@@ -45,11 +45,11 @@ namespace AutoSearch.Controllers
                         {
                             var str = sr.ReadLine().Split(";".ToCharArray());
                             string markStr = str[1];
-                            string a_modelStr = str[2];
+                            string modelStr = str[2];
                             string corpusStr = str[3];
                             int year = int.Parse(str[4]);
-                            string exploit = str[5];
-                            string golovs = System.Text.RegularExpressions.Regex.Replace(str[6], @"\D", "");
+                            string colorStr = str[5];
+                            string exploitationStr = System.Text.RegularExpressions.Regex.Replace(str[6], @"\D", "");
                             string transStr = str[7];
                             double price = double.Parse(str[8]);
                             string[] imgs = str[9].Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
@@ -62,18 +62,18 @@ namespace AutoSearch.Controllers
                                 mark = new AutoMark { Name = markStr };
                                 marks.Create(mark);
                             }
-                            var model = models.Query.FirstOrDefault(x => x.Name.ToLower() == a_modelStr.ToLower() && x.Mark.ID == mark.ID);
+                            var model = models.Query.FirstOrDefault(x => x.Name.ToLower() == modelStr.ToLower() && x.Mark.ID == mark.ID);
                             if (model == null)
                             {
-                                model = new AutoModel { Name = a_modelStr, Mark = mark };
+                                model = new AutoModel { Name = modelStr, Mark = mark };
                                 models.Create(model);
                             }
                             var transm = transStr.ToLower() == "акпп" ? TransmissionType.Auto : TransmissionType.Mechanical;
-                            var details = new AutoItemDetails{ Color=exploit, OwherTel=tel, Text=text};
+                            var details = new AutoItemDetails{ Color=colorStr, OwherTel=tel, Text=text};
                             foreach(var i in imgs)
                                 details.Images.Add(new AutoImage { Src = i });
 
-                            var advice = new AutoItemAdvice(mark, model, transm, year, price, double.Parse(golovs), details);
+                            var advice = new AutoItemAdvice(mark, model, transm, year, price, double.Parse(exploitationStr), details);
                             advice.Img = imgs.Length > 0 ? new AutoImage { Src = imgs[0] } : null;
                             list.Add(advice);
                             if (list.Count >= buffer){
@@ -86,7 +86,7 @@ namespace AutoSearch.Controllers
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 ViewBag.Error = "ошибки при загрузке...";
             }

@@ -9,10 +9,10 @@ namespace AutoSearchModel.DB {
     public class AutoSearchDbContext:DbContext
     {
         DbSet<AutoMark> marks;
-        DbSet<AutoModel> mdels;
-        DbSet<AutoCorpus> crps;
-        DbSet<Seller> selrs;
-        DbSet<AutoItemAdvice> advc;
+        DbSet<AutoModel> models;
+        DbSet<AutoCorpus> corpuses;
+        DbSet<Seller> sellers;
+        DbSet<AutoItemAdvice> advices;
         DbSet<AutoImage> imgs;
 
         public DbSet<AutoMark> Marks
@@ -32,12 +32,12 @@ namespace AutoSearchModel.DB {
         {
             get
             {
-                return this.mdels;
+                return this.models;
             }
 
             set
             {
-                this.mdels = value;
+                this.models = value;
             }
         }
 
@@ -45,12 +45,12 @@ namespace AutoSearchModel.DB {
         {
             get
             {
-                return this.crps;
+                return this.corpuses;
             }
 
             set
             {
-                this.crps = value;
+                this.corpuses = value;
             }
         }
 
@@ -58,12 +58,12 @@ namespace AutoSearchModel.DB {
         {
             get
             {
-                return this.selrs;
+                return this.sellers;
             }
 
             set
             {
-                this.selrs = value;
+                this.sellers = value;
             }
         }
 
@@ -71,12 +71,12 @@ namespace AutoSearchModel.DB {
         {
             get
             {
-                return this.advc;
+                return this.advices;
             }
 
             set
             {
-                this.advc = value;
+                this.advices = value;
             }
         }
 

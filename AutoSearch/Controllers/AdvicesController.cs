@@ -29,14 +29,12 @@ namespace AutoSearch.Controllers
 
         public ActionResult Show(int automodel)
         {
-            var v = advices.GetByAutomodel(automodel);
-            return View(v);
+            return View(advices.GetByAutomodel(automodel));
         }
 
         public ActionResult Details(int ID)
         {
-            var v = advices.Details(ID);
-            return View(v);
+            return View(advices.Details(ID));
         }
 
         public ActionResult Create()

@@ -21,8 +21,7 @@ namespace AutoSearch.Controllers
 
         public JsonResult Get_Automodels(int markId)
         {
-            var v=models.GetByMark(markId);
-            return Json(v, JsonRequestBehavior.AllowGet);
+            return Json(models.GetByMark(markId), JsonRequestBehavior.AllowGet);
         }
     }
 }

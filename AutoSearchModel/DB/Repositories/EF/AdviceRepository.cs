@@ -48,12 +48,12 @@ namespace AutoSearchModel.DB.Repositories.EF {
         {
             // An empty YearTo of 0, or one below YearFrom, becomes the current year; the caller's
             // pattern is changed too. Example: From 2010, To 0 in 2024 gives 2010 to 2024.
-            ptrn.YearTo = ptrn.YearFrom <= ptrn.YearTo && ptrn.YearTo != 0 ? ptrn.YearTo : ptrn.YearTo = DateTime.Now.Year;
+            ptrn.YearTo = ptrn.YearFrom <= ptrn.YearTo && ptrn.YearTo != 0 ? ptrn.YearTo : DateTime.Now.Year;
 
             // A null ModelID means search the whole make by MarkID; otherwise MarkID is ignored.
             IEnumerable<AutoItemAdvice> res = ptrn.ModelID == null ?
-            db.Advices.Include(x => x.Img).Include(x => x.Img).Include(x => x.Mark).Include(x => x.Model).Where(x => x.Mark.ID == ptrn.MarkID && (x.Year >= ptrn.YearFrom && x.Year <= ptrn.YearTo)).ToArray() :
-            db.Advices.Include(x => x.Img).Include(x => x.Img).Include(x => x.Mark).Include(x => x.Model).Where(x => x.Model.ID == ptrn.ModelID && (x.Year >= ptrn.YearFrom && x.Year <= ptrn.YearTo)).ToArray();
+            db.Advices.Include(x => x.Img).Include(x => x.Mark).Include(x => x.Model).Where(x => x.Mark.ID == ptrn.MarkID && (x.Year >= ptrn.YearFrom && x.Year <= ptrn.YearTo)).ToArray() :
+            db.Advices.Include(x => x.Img).Include(x => x.Mark).Include(x => x.Model).Where(x => x.Model.ID == ptrn.ModelID && (x.Year >= ptrn.YearFrom && x.Year <= ptrn.YearTo)).ToArray();
             // Price and mileage are filtered in memory after ToArray; PriceTo of 0 leaves nothing
             // unless the price is 0.
             res = res.Where(x => x.Price >= ptrn.PriceFrom && x.Price <= ptrn.PriceTo);
